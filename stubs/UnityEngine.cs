@@ -274,13 +274,7 @@ namespace UnityEngine {
 
 	public struct Rect {
 
-		public float x, y, width, height;
-
 		public Rect (float x, float y, float width, float height) {
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 	}
 
@@ -288,8 +282,8 @@ namespace UnityEngine {
 
 	public class Texture2D {
 
-		public readonly int width;
-		public readonly int height;
+		readonly int width;
+		readonly int height;
 		readonly byte[] pixels;
 
 		public Texture2D (int width, int height, TextureFormat format, bool mipChain) {
