@@ -22,6 +22,8 @@ namespace UnityEngine {
 		public static readonly List<GameObject> objects = new List<GameObject>();
 		public static readonly List<Action> scenes = new List<Action>();
 		public static float time;
+		/// Textures not yet destroyed, standing for the native memory they hold.
+		public static readonly HashSet<Object> textures = new HashSet<Object>();
 
 		/// <summary>
 		/// Runs one frame of the given length: due Invokes, then Start and Update, then the coroutines
@@ -50,6 +52,10 @@ namespace UnityEngine {
 		public static void Destroy (GameObject obj) {
 			if (obj.running) obj.SendMessage("OnDisable");
 			Engine.objects.Remove(obj);
+		}
+
+		public static void Destroy (Object obj) {
+			Engine.textures.Remove(obj);
 		}
 	}
 
@@ -280,7 +286,7 @@ namespace UnityEngine {
 
 	public enum TextureFormat { RGB24 }
 
-	public class Texture2D {
+	public class Texture2D : Object {
 
 		readonly int width;
 		readonly int height;
@@ -290,6 +296,7 @@ namespace UnityEngine {
 			this.width = width;
 			this.height = height;
 			pixels = new byte[width * height * 3];
+			Engine.textures.Add(this);
 		}
 
 		// No renderer: the pixels stay blank.

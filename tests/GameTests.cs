@@ -215,6 +215,21 @@ public class GameTests : IDisposable {
 		Assert.Equal(1, Count("putExtra(android.content.Intent.EXTRA_TEXT, Download the most amazing game"));
 		Assert.Equal(1, Count("putExtra(android.content.Intent.EXTRA_STREAM, android.net.Uri.parse(file://" + png + "))"));
 		Assert.Equal(1, Count("currentActivity.startActivity(android.content.Intent)"));
+		Assert.Empty(Engine.textures);
+	}
+
+	[Fact]
+	public void ShareWorksAgainAfterAFailedShare () {
+		new GameObject("Share").AddComponent<ShareChanged>();
+		string folder = Application.persistentDataPath;
+		Application.persistentDataPath = Path.Combine(folder, "missing");
+		Tap("Share");
+		Assert.Throws<DirectoryNotFoundException>(() => Engine.RunFrame(0.1f));
+
+		Application.persistentDataPath = folder;
+		Tap("Share");
+		Engine.RunFrame(0.1f);
+		Assert.Single(Directory.GetFiles(folder, "*.png"));
 	}
 
 	[Fact]
