@@ -85,8 +85,7 @@ public class AppController : MonoBehaviour {
 	/// </summary>
 	public static float getMWidth(float pWidth){
 		
-		float CalcWidth = (pWidth*100f/720f);
-		return ((CalcWidth/100f)*Screen.width);
+		return (((pWidth*100f/720f)/100f)*Screen.width);
 		
 	}
 	
@@ -95,8 +94,7 @@ public class AppController : MonoBehaviour {
 	/// </summary>
 	public static float getMHeight(float pHeight){
 		
-		float CalHeight = (pHeight*100/1280);
-		return ((CalHeight/100)*Screen.height);
+		return (((pHeight*100/1280)/100)*Screen.height);
 		
 	}
 	
